@@ -21,8 +21,19 @@ public class ItemSpawner : MonoBehaviour
 
     private void Awake()
     {
-        // The time value is rolled here but not read anywhere else in this class.
         time = Random.Range(minTime, maxTime);
+    }
+
+    private void Update()
+    {
+        time -= Time.deltaTime;
+
+        if (time <= 0)
+        {
+            // Reuses Awake to roll the next delay, as EventSpawner does.
+            Awake();
+            Spawn();
+        }
     }
 
     private void Spawn()

@@ -39,6 +39,7 @@ public class PilotChair : Interactable
     private void LateUpdate()
     {
         label.text = currentEvent == null ? "" : currentEvent.title;
+        currentEventTimer += Time.deltaTime;
     }
 
     public override void StartInteraction()

@@ -84,7 +84,7 @@ public class PlayerActor : MonoBehaviour
                 nearest.StartInteraction();
                 interactionTarget = nearest;
                 var keycount = nearest.KeyCount;
-                // A specialized player needs fewer keys: 10 keys become 7 (6.5 rounded with
+                // A specialized player needs fewer keys: 10 keys become 6 (6.5 rounded with
                 // round-to-even).
                 if (specialization != InteractionCategory.Undefined && specialization == nearest.InteractionCategory)
                 {

@@ -1,0 +1,9 @@
+/// <summary>
+/// Undefined is the default: a player without a specialization, a station without a category.
+/// </summary>
+public enum InteractionCategory
+{
+    Undefined,
+    Repairing,
+    Cooking
+}

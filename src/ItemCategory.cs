@@ -1,0 +1,6 @@
+public enum ItemCategory
+{
+    Fuel,
+    RawFood,
+    ProcessedFood
+}

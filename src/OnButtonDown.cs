@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised for each button that went down this frame.
+/// </summary>
+public delegate void OnButtonDown(Keys key);

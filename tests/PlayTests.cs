@@ -72,6 +72,11 @@ public class PlayTests
     {
         Host.Press(p, "A");
         Host.Wait(0.02f);
+        return Solve(p);
+    }
+
+    static int Solve(int p)
+    {
         int presses = 0;
         for (string[] keys; (keys = Host.ShownKeys(Player(p))).Length > 0; presses++) Host.Press(p, keys[0]);
         return presses;
@@ -311,7 +316,7 @@ public class PlayTests
         Host.Wait(0.02f);
         Assert.Equal(0, Host.BarFill(Player(1)));
 
-        for (string[] keys; (keys = Host.ShownKeys(Player(2))).Length > 0;) Host.Press(2, keys[0]);
+        Solve(2);
         Host.Press(2, "A");
         Host.Wait(0.02f);
         Assert.Equal(0, Host.BarFill(Player(2)));

@@ -250,7 +250,7 @@ public static class Host
                 Call("Vorräte an Bord", () => spawner.SpawnRawFood(2), () => chair.SpawnPlus()),
                 Call("Essen von der Station", () => spawner.SpawnProcessedFood(1), () => chair.SpawnPlus()),
                 Call("Rückenwind", () => progress.Add(10), () => engine.AddFuel(20), () => chair.SpawnPlus()),
-                Call("Sonnensturm! Alle in den Schutzraum", radiation.Trigger, () => morale.Multi(4), () => chair.SpawnMinus()),
+                Call("Sonnensturm! Alle in den Schutzraum", radiation.Trigger, () => chair.SpawnMinus()),
                 Call("Meteoritenschauer", () => leak.SetActive(true), () => chair.SpawnMinus()),
             }));
         Add<Reciever>(Make("Radio", 2, 0.8f), ("duration", 6f), ("keyCount", 4), ("pilot", chair));

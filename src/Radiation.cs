@@ -62,6 +62,9 @@ public class Radiation : MonoBehaviour
 
     public void Trigger()
     {
+        // Applies modifier unless it is already in force, as a second storm only restarts the first.
+        if (!isActive || isDec)
+            morale.Multi(modifier);
         currentDuration = duration;
         isDec = false;
         isActive = true;

@@ -224,7 +224,10 @@ public class PlayTests
         Assert.InRange(Drain() / normal, 0.9f, 1.1f);
         WalkTo(-8, 4);
         Assert.InRange(Drain() / normal, 3.9f, 4.1f);
-        Host.Wait(9);
+        // A second storm while one is in force restarts it, without compounding.
+        Call("Sonnensturm");
+        Assert.InRange(Drain() / normal, 3.9f, 4.1f);
+        Host.Wait(15);
         Assert.InRange(Drain() / normal, 0.9f, 1.1f);
     }
 

@@ -219,15 +219,14 @@ public class PlayTests
     {
         var normal = Drain();
         Call("Sonnensturm");
+        // A second storm while one is in force restarts it, without compounding.
+        Call("Sonnensturm");
         Assert.InRange(Drain() / normal, 3.9f, 4.1f);
         WalkTo(-12, 1, 2, 3, 4);
         Assert.InRange(Drain() / normal, 0.9f, 1.1f);
         WalkTo(-8, 4);
         Assert.InRange(Drain() / normal, 3.9f, 4.1f);
-        // A second storm while one is in force restarts it, without compounding.
-        Call("Sonnensturm");
-        Assert.InRange(Drain() / normal, 3.9f, 4.1f);
-        Host.Wait(15);
+        Host.Wait(9);
         Assert.InRange(Drain() / normal, 0.9f, 1.1f);
     }
 

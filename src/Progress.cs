@@ -57,7 +57,7 @@ public class Progress : MonoBehaviour
 
         Sequence s = DOTween.Sequence();
         s.Append(stars.transform.DOScale(new Vector3(150, 2, 1f), 2));
-        s.Append(stars.transform.DOScale(new Vector3(1, 1, 1), 1)); ;
+        s.Append(stars.transform.DOScale(new Vector3(1, 1, 1), 1));
 
         var main = stars.main;
         Sequence s2 = DOTween.Sequence();
